@@ -17,7 +17,7 @@ namespace SchemaExplorer.Tests {
 			_connectionString = ConfigurationManager.ConnectionStrings["PetShopSQLServer"].ConnectionString;
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void IDbSchemaProviderCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -29,7 +29,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void TableSchemaCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -41,11 +41,11 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void TabularObjectBaseCollectionLinqQueryTest() {
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void IndexSchemaCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -57,7 +57,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void TableKeySchemaCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -69,7 +69,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void MemberColumnSchemaCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -81,7 +81,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void ColumnSchemaCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -93,7 +93,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void CommandSchemaCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -105,7 +105,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void CommandResultSchemaCollectionTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -117,7 +117,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void CommandResultColumnSchemaCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -129,7 +129,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void ParameterSchemaCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -141,7 +141,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void ViewSchemaCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -153,7 +153,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void ViewColumnSchemaCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
@@ -165,7 +165,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void ExtendedPropertyCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 			
@@ -177,7 +177,7 @@ namespace SchemaExplorer.Tests {
 			Assert.AreEqual(1, results.ToList().Count);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void DataSourceCollectionLinqQueryTest() {
 			var results =
 				from dataSource in DataSourceManager.DataSources
@@ -187,7 +187,7 @@ namespace SchemaExplorer.Tests {
 			Assert.IsTrue(results.ToList().Count >= 0);
 		}
 
-		[Test, Ignore]
+		[Test, Ignore("SQL Server required.")]
 		public void SchemaObjectBaseCollectionLinqQueryTest() {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 			var newCollection = new SchemaObjectBaseCollection(dataSource.Tables.ToArray());

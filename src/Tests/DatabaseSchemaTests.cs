@@ -19,7 +19,7 @@ namespace SchemaExplorer.Tests {
             _connectionString =  ConfigurationManager.ConnectionStrings["PetShopSQLServer"].ConnectionString;
         }
 
-        [Test, Ignore]
+        [Test, Ignore("SQL Server required.")]
         public void TablesCountTest() {
             Stopwatch sw = Stopwatch.StartNew();
             DatabaseSchema schema = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
@@ -29,7 +29,7 @@ namespace SchemaExplorer.Tests {
             Console.WriteLine("Time: {0} ms", sw.ElapsedMilliseconds);
         }
 
-        [Test, Ignore]
+        [Test, Ignore("SQL Server required.")]
         public void ViewCountTest() {
             Stopwatch sw = Stopwatch.StartNew();
 
@@ -40,7 +40,7 @@ namespace SchemaExplorer.Tests {
             Console.WriteLine("Time: {0} ms", sw.ElapsedMilliseconds);
         }
 
-        [Test, Ignore]
+        [Test, Ignore("SQL Server required.")]
         public void CommandCountTest() {
             Stopwatch sw = Stopwatch.StartNew();
 
@@ -51,7 +51,7 @@ namespace SchemaExplorer.Tests {
             Console.WriteLine("Time: {0} ms", sw.ElapsedMilliseconds);
         }
 
-        [Test, Ignore]
+        [Test, Ignore("SQL Server required.")]
         public void TestLicensingIntegrationTest() {
             // return a Database without using the constructor
             DatabaseSchema db = FormatterServices.GetUninitializedObject(typeof(DatabaseSchema)) as DatabaseSchema;
