@@ -13,8 +13,8 @@ namespace SchemaExplorer {
 		public static IDbSchemaProvider[] GetProviders() => ProviderTypes().Select(type => (IDbSchemaProvider)Activator.CreateInstance(type)).ToArray();
 
 		static IEnumerable<Type> ProviderTypes() => Directory.GetFiles(AppContext.BaseDirectory, "SchemaExplorer.*.dll")
-				.SelectMany(file => Assembly.LoadFrom(file).GetExportedTypes())
-				.Where(type => !type.IsAbstract && typeof(IDbSchemaProvider).IsAssignableFrom(type));
+			.SelectMany(file => Assembly.LoadFrom(file).GetExportedTypes())
+			.Where(type => !type.IsAbstract && typeof(IDbSchemaProvider).IsAssignableFrom(type));
 	}
 
 	/// <summary>
