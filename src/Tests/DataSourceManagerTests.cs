@@ -10,7 +10,7 @@ namespace SchemaExplorer.Tests {
 		public void FindsProvidersAndDataSources() {
 			var names = new[] { "SQLiteSchemaProvider", "SqlSchemaProvider" };
 			CollectionAssert.AreEquivalent(names, DataSourceManager.FindProviders().Select(provider => provider.DisplayName));
-			CollectionAssert.AreEquivalent(names, DataSourceManager.GetProviders().Select(provider => provider.Name));
+			CollectionAssert.AreEquivalent(names, new DatabaseSchema(null, null).GetProviders().Select(provider => provider.Name));
 			Assert.IsTrue(DataSourceManager.DataSources.Any(dataSource => dataSource.Name == "PetShopSQLServer"));
 		}
 	}
