@@ -62,9 +62,9 @@ namespace SchemaExplorer.Tests {
 			var dataSource = new DatabaseSchema(new SqlSchemaProvider(), _connectionString);
 
 			var results =
-				from column in dataSource.Tables["Account"].ForeignKeys
-				where column.Name == "FK_Account_Profiles"
-				select column;
+				from key in dataSource.Tables["Account"].ForeignKeys
+				where key.Name == "FK_Account_Profiles"
+				select key;
 
 			Assert.AreEqual(1, results.ToList().Count);
 		}
